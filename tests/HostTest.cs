@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using HarmonyLib;
+using SoDBlackMarketPasswords;
+using UnityEngine;
+using Xunit;
+
+// The tests share the plugin's static settings, ClearNotes' lists and the patches.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Plays the host's part: a new stand-in game, the plugin loaded as BepInEx loads it,
+/// and nothing of one test left working in the next.</summary>
+public abstract class HostTest : IDisposable
+{
+    protected static readonly string Cfg = Path.Combine(AppContext.BaseDirectory, "BepInEx", "config", "alnotra.sod.blackmarketpasswords.cfg");
+
+    /// <summary>Loads the plugin over a cfg holding these lines of its General section, or over
+    /// no cfg at all.</summary>
+    protected static void Load(string settings = null)
+    {
+        Unload();
+        SessionData.NewGame();
+        Directory.CreateDirectory(Path.GetDirectoryName(Cfg));
+        if (settings == null) File.Delete(Cfg);
+        else File.WriteAllText(Cfg, "[General]\n" + settings);
+        new Plugin().Load();
+    }
+
+    private static void Unload()
+    {
+        new Harmony("tests").UnpatchAll("alnotra.sod.blackmarketpasswords.clearnotes");
+        Engine.Reset();
+    }
+
+    public void Dispose() => Unload();
+}
