@@ -21,3 +21,16 @@ for (var i = 0; i < 2; i++)
     var card = cards[i].GetComponentInChildren<TMPro.TextMeshProUGUI>(true).font == clear;
     Console.WriteLine($"\"{windows[i].passedEvidence.notes["note"]}\": window clear font {window}, card clear font {card}");
 }
+
+// A city with a few businesses; the player's note is focused and Ctrl+O is pressed.
+void Business(string kind, bool illegal, string name, string password = "") =>
+    CityData.Instance.companyDirectory.Add(new Company { name = name, password = password, preset = new CompanyPreset { name = kind, isIllegal = illegal } });
+Business("BlackMarketTrader", true, "Ace Pawn", "4821");
+Business("BlackMarketTrader", true, "Night Owl Trading", "0357");
+Business("WeaponsDealer", true, "Steel & Son", "7710");
+Business("UndergroundClinic", true, "Dr. Vance", "2264");
+Business("LoanShark", true, "Sal's Loans");
+Business("Grocer", false, "Corner Shop");
+windows[1].GetComponentInChildren<StickyNoteController>(true).input.isFocused = true;
+Engine.Step(0.1f, KeyCode.LeftControl, KeyCode.O);
+Console.WriteLine($"After Ctrl+O the player's note reads:\n{theirs.notes["note"]}");

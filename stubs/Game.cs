@@ -26,10 +26,29 @@ public class SessionData : MonoBehaviour
         DDSControls.Instance = new DDSControls { clearModeFont = new TMP_FontAsset() };
         InterfaceController.Instance = new InterfaceController { desktopMode = true };
         CasePanelController.Instance = new CasePanelController { activeCases = { new Case() } };
+        CityData.Instance = new CityData();
         new GameObject().AddComponent<SessionData>();
     }
 
     public void Update() { }
+}
+
+public class CityData : MonoBehaviour
+{
+    public static CityData Instance;
+    public List<Company> companyDirectory = new List<Company>();
+}
+
+public class Company : Il2CppObjectBase
+{
+    public string name, password = "";
+    public CompanyPreset preset;
+}
+
+public class CompanyPreset : Il2CppObjectBase
+{
+    public string name;
+    public bool isIllegal;
 }
 
 public class Evidence : Il2CppObjectBase

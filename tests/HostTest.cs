@@ -24,6 +24,17 @@ public abstract class HostTest : IDisposable
         if (settings == null) File.Delete(Cfg);
         else File.WriteAllText(Cfg, "[General]\n" + settings);
         new Plugin().Load();
+        foreach (var (kind, name, password) in new[] { ("BlackMarketTrader", "Ace", "11"), ("BlackMarketTrader", "Owl", "22"), ("WeaponsDealer", "Steel", "33"),
+            ("UndergroundClinic", "Vance", "44"), ("LoanShark", "Sal", ""), ("GamblingDen", "Dice", "55"), ("Grocer", "Shop", "") })
+            CityData.Instance.companyDirectory.Add(new Company { name = name, password = password, preset = new CompanyPreset { name = kind, isIllegal = kind != "Grocer" } });
+    }
+
+    /// <summary>A note with this text, open in a window, focused or not.</summary>
+    protected static EvidenceStickyNote Note(string text, bool focused)
+    {
+        var note = new EvidenceStickyNote { evID = text, notes = { ["note"] = text } };
+        InterfaceController.Instance.SpawnWindow(note).GetComponentInChildren<StickyNoteController>(true).input.isFocused = focused;
+        return note;
     }
 
     private static void Unload()
