@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 
@@ -22,13 +23,73 @@ namespace SoDBlackMarketPasswords
             { "LoanShark", "Loan shark" },
         };
 
+        /// <summary>
+        /// Columns, then horizontal and vertical distances, of the grid for Tight, Normal and Wide.
+        /// </summary>
+        private static readonly (int columns, float x, float y)[] Sizes = { (4, 250f, 200f), (6, 350f, 275f), (8, 450f, 350f) };
+
+        /// <summary>
+        /// Every card pinned here, by board and evidence id, so pinning one again shows that it
+        /// was taken off.
+        /// </summary>
+        private readonly HashSet<(Case, string)> pinnedBefore = new HashSet<(Case, string)>();
+        private GridSizePreset cycle = GridSizePreset.Tight;
+
         public KeyBehaviour(IntPtr ptr) : base(ptr) { }
 
         private void Update()
         {
-            // Before a city is loaded there is nothing to list.
+            // Before a city is loaded there is nothing to list or pin.
             if (CityData.Instance == null) return;
             if (Pressed(Plugin.PasswordModifier.Value, Plugin.PasswordKey.Value)) AppendPasswords();
+            var illicit = Pressed(Plugin.PinIllicitModifier.Value, Plugin.PinIllicitKey.Value);
+            var rooms = Pressed(Plugin.PinControlRoomsModifier.Value, Plugin.PinControlRoomsKey.Value);
+            // Ctrl+M types a new line into a focused note, so the pin keys leave it alone unless
+            // PinWhileNoteFocused lets them through.
+            if ((!illicit && !rooms) || (!Plugin.PinWhileNoteFocused.Value && FocusedNote() != null)) return;
+            if (illicit) Pin(Illicit(Plugin.PinGatedWithClinic.Value).Select(c => c.address), Plugin.IllicitColour.Value, 0);
+            if (rooms) Pin(CityData.Instance.controlRooms.OrderBy(a => a.name), Plugin.ControlRoomColour.Value, Plugin.MaxControlRoomPins.Value);
+        }
+
+        /// <summary>Pins on each active case board the address cards it lacks, at most max a
+        /// board when max is above 0, in the colour given, then lays out what was pinned.</summary>
+        private void Pin(IEnumerable<NewAddress> addresses, InterfaceControls.EvidenceColours colour, int max)
+        {
+            var panel = CasePanelController.Instance;
+            var pinned = new List<List<Case.CaseElement>>();
+            var again = false;
+            foreach (var board in panel.activeCases)
+            {
+                var cards = new List<Case.CaseElement>();
+                foreach (var ev in addresses.Select(a => a.evidenceEntry))
+                {
+                    if (max > 0 && cards.Count >= max) break;
+                    if (ev == null || board.caseElements.Exists(e => e.id == ev.evID)) continue;
+                    // Through the game, so it sets the card up as its own.
+                    panel.PinToCasePanel(board, ev);
+                    var card = board.caseElements.Find(e => e.id == ev.evID);
+                    card.color = colour;
+                    cards.Add(card);
+                    again |= !pinnedBefore.Add((board, ev.evID));
+                }
+                pinned.Add(cards);
+            }
+            // Cards pinned again were taken off first, which moves Cycle to the next size.
+            if (again && Plugin.GridSize.Value == GridSizePreset.Cycle) cycle = (GridSizePreset)(((int)cycle + 1) % 3);
+            if (Plugin.TidyLayout.Value) pinned.ForEach(Layout);
+        }
+
+        /// <summary>Lays the cards out in rows from where the game put the first one. Each of
+        /// GridColumns, GridSpacingX and GridSpacingY that is not 0 overrides its own part.</summary>
+        private void Layout(List<Case.CaseElement> cards)
+        {
+            if (cards.Count == 0) return;
+            var (columns, x, y) = Sizes[(int)(Plugin.GridSize.Value == GridSizePreset.Cycle ? cycle : Plugin.GridSize.Value)];
+            if (Plugin.GridColumns.Value != 0) columns = Plugin.GridColumns.Value;
+            if (Plugin.GridSpacingX.Value != 0f) x = Plugin.GridSpacingX.Value;
+            if (Plugin.GridSpacingY.Value != 0f) y = Plugin.GridSpacingY.Value;
+            var start = cards[0].v;
+            for (var i = 0; i < cards.Count; i++) cards[i].v = new Vector2(start.x + i % columns * x, start.y - i / columns * y);
         }
 
         /// <summary>The key goes down this frame while the modifier is held. Left and right

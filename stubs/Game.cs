@@ -37,12 +37,20 @@ public class CityData : MonoBehaviour
 {
     public static CityData Instance;
     public List<Company> companyDirectory = new List<Company>();
+    public List<NewAddress> controlRooms = new List<NewAddress>();
+}
+
+public class NewAddress : Il2CppObjectBase
+{
+    public string name;
+    public Evidence evidenceEntry;
 }
 
 public class Company : Il2CppObjectBase
 {
     public string name, password = "";
     public CompanyPreset preset;
+    public NewAddress address;
 }
 
 public class CompanyPreset : Il2CppObjectBase
@@ -126,7 +134,7 @@ public class CasePanelController : MonoBehaviour
     public PinnedItemController PinToCasePanel(Case c, Evidence evidence)
     {
         var n = c.caseElements.Count;
-        var element = new Case.CaseElement { id = evidence.evID, v = new Vector2(40f * n, -40f * n), color = InterfaceControls.EvidenceColours.Purple };
+        var element = new Case.CaseElement { id = evidence.evID, v = new Vector2(40 * n, -40 * n), color = InterfaceControls.EvidenceColours.Purple };
         c.caseElements.Add(element);
         var pin = new GameObject().AddComponent<PinnedItemController>();
         new GameObject(pin.gameObject).AddComponent<TextMeshProUGUI>().text = string.Join("\n", evidence.notes.Values);

@@ -26,7 +26,8 @@ public abstract class HostTest : IDisposable
         new Plugin().Load();
         foreach (var (kind, name, password) in new[] { ("BlackMarketTrader", "Ace", "11"), ("BlackMarketTrader", "Owl", "22"), ("WeaponsDealer", "Steel", "33"),
             ("UndergroundClinic", "Vance", "44"), ("LoanShark", "Sal", ""), ("GamblingDen", "Dice", "55"), ("Grocer", "Shop", "") })
-            CityData.Instance.companyDirectory.Add(new Company { name = name, password = password, preset = new CompanyPreset { name = kind, isIllegal = kind != "Grocer" } });
+            CityData.Instance.companyDirectory.Add(new Company { name = name, password = password, preset = new CompanyPreset { name = kind, isIllegal = kind != "Grocer" },
+                address = new NewAddress { evidenceEntry = new Evidence { evID = name } } });
     }
 
     /// <summary>A note with this text, open in a window, focused or not.</summary>
