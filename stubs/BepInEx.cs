@@ -79,8 +79,8 @@ namespace BepInEx.Configuration
     public class ConfigFile
     {
         // What the file held when it was opened, as "Section.Key" to its text.
-        private readonly Dictionary<string, string> held = new Dictionary<string, string>();
-        private readonly List<ConfigEntryBase> entries = new List<ConfigEntryBase>();
+        private readonly Dictionary<string, string> held = new();
+        private readonly List<ConfigEntryBase> entries = new();
 
         public string ConfigFilePath { get; }
 

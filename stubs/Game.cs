@@ -19,8 +19,7 @@ public class DDSControls : MonoBehaviour
 
 public class SessionData : MonoBehaviour
 {
-    /// <summary>Starts a new game as a city loads: the singletons, the clear font, desktop
-    /// mode, one active case board, and a running session.</summary>
+    // A new game in desktop mode, with one active case board.
     public static void NewGame()
     {
         DDSControls.Instance = new DDSControls { clearModeFont = new TMP_FontAsset() };
@@ -36,8 +35,8 @@ public class SessionData : MonoBehaviour
 public class CityData : MonoBehaviour
 {
     public static CityData Instance;
-    public List<Company> companyDirectory = new List<Company>();
-    public List<NewAddress> controlRooms = new List<NewAddress>();
+    public List<Company> companyDirectory = new();
+    public List<NewAddress> controlRooms = new();
 }
 
 public class NewAddress : Il2CppObjectBase
@@ -62,7 +61,7 @@ public class CompanyPreset : Il2CppObjectBase
 public class Evidence : Il2CppObjectBase
 {
     public string evID;
-    public Dictionary<string, string> notes = new Dictionary<string, string>();
+    public Dictionary<string, string> notes = new();
 }
 
 public class EvidenceStickyNote : Evidence { }
@@ -71,7 +70,7 @@ public class InterfaceController : MonoBehaviour
 {
     public static InterfaceController Instance;
     public bool desktopMode;
-    public List<InfoWindow> activeWindows = new List<InfoWindow>();
+    public List<InfoWindow> activeWindows = new();
 
     public InfoWindow SpawnWindow(Evidence evidence)
     {
@@ -90,13 +89,10 @@ public class InterfaceController : MonoBehaviour
 
 public class InfoWindow : MonoBehaviour
 {
-    public Evidence passedEvidence;
-
     // Never inlined into its caller, so a patch on it runs whoever calls it.
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Setup(Evidence newEv)
     {
-        passedEvidence = newEv;
         GetComponentInChildren<StickyNoteController>(true)?.Setup(newEv);
     }
 }
@@ -115,7 +111,7 @@ public class StickyNoteController : MonoBehaviour
 
 public class Case
 {
-    public List<CaseElement> caseElements = new List<CaseElement>();
+    public List<CaseElement> caseElements = new();
 
     public class CaseElement
     {
@@ -128,7 +124,7 @@ public class Case
 public class CasePanelController : MonoBehaviour
 {
     public static CasePanelController Instance;
-    public List<Case> activeCases = new List<Case>();
+    public List<Case> activeCases = new();
 
     // New cards go down and to the right of the last one, in the game's usual purple.
     public PinnedItemController PinToCasePanel(Case c, Evidence evidence)
@@ -137,21 +133,16 @@ public class CasePanelController : MonoBehaviour
         var element = new Case.CaseElement { id = evidence.evID, v = new Vector2(40 * n, -40 * n), color = InterfaceControls.EvidenceColours.Purple };
         c.caseElements.Add(element);
         var pin = new GameObject().AddComponent<PinnedItemController>();
-        new GameObject(pin.gameObject).AddComponent<TextMeshProUGUI>().text = string.Join("\n", evidence.notes.Values);
-        pin.Setup(element, evidence);
+        new GameObject(pin.gameObject).AddComponent<TextMeshProUGUI>();
+        pin.Setup(evidence);
         return pin;
     }
 }
 
 public class PinnedItemController : MonoBehaviour
 {
-    public Case.CaseElement caseElement;
     public Evidence evidence;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void Setup(Case.CaseElement element, Evidence newEvidence)
-    {
-        caseElement = element;
-        evidence = newEvidence;
-    }
+    public void Setup(Evidence newEvidence) => evidence = newEvidence;
 }

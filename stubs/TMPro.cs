@@ -8,7 +8,6 @@ namespace TMPro
 
     public class TextMeshProUGUI : MonoBehaviour
     {
-        public string text;
         public TMP_FontAsset font;
         public float fontSize = 14f, fontSizeMin, fontSizeMax, lineSpacing, characterSpacing, wordSpacing;
         public bool enableWordWrapping, enableAutoSizing;

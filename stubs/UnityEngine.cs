@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: a plain one that holds game objects with their components and
-// children, and runs frames only through Engine.Step. It draws nothing.
+// Stand-in for the Unity engine: game objects hold components and children, and frames run only
+// through Engine.Step. It draws nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,9 +11,7 @@ namespace UnityEngine
     // Unity's names and numbers for the keys held here.
     public enum KeyCode
     {
-        None = 0,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        None = 0, I = 105, M = 109, O = 111, F8 = 289,
         RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
     }
 
@@ -21,11 +19,7 @@ namespace UnityEngine
     {
         public float x, y;
 
-        public Vector2(float x, float y)
-        {
-            this.x = x;
-            this.y = y;
-        }
+        public Vector2(float x, float y) => (this.x, this.y) = (x, y);
 
         public override string ToString() => $"({x}, {y})";
     }
@@ -43,7 +37,7 @@ namespace UnityEngine
     public static class Input
     {
         // The keys pressed in this frame: each goes down at its start and is held through it.
-        internal static KeyCode[] pressed = new KeyCode[0];
+        internal static KeyCode[] pressed = { };
 
         public static bool GetKey(KeyCode key) => Array.IndexOf(pressed, key) >= 0;
         public static bool GetKeyDown(KeyCode key) => GetKey(key);
@@ -51,7 +45,7 @@ namespace UnityEngine
 
     public static class Engine
     {
-        internal static readonly List<MonoBehaviour> live = new List<MonoBehaviour>();
+        internal static readonly List<MonoBehaviour> live = new();
 
         /// <summary>One frame: the clock moves on by seconds, the keys go down, and every live
         /// MonoBehaviour on an active object gets its Update called, as Unity does.</summary>
@@ -65,7 +59,7 @@ namespace UnityEngine
                 var update = behaviour.GetType().GetMethod("Update", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 update?.Invoke(behaviour, null);
             }
-            Input.pressed = new KeyCode[0];
+            Input.pressed = new KeyCode[] { };
         }
 
         /// <summary>Ends every component made so far; the clock keeps its time.</summary>
@@ -80,8 +74,8 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        private readonly List<Component> components = new List<Component>();
-        private readonly List<GameObject> children = new List<GameObject>();
+        private readonly List<Component> components = new();
+        private readonly List<GameObject> children = new();
 
         public bool activeInHierarchy { get; set; } = true;
 

@@ -8,18 +8,18 @@ public class LoadTests : HostTest
     [Fact]
     public void FirstRunWritesDefaultsAndOnlyTheOldF8PairMoves()
     {
+        void Says(string line) => Assert.Contains("\n" + line + "\n", File.ReadAllText(Cfg));
         Load();
-        var text = File.ReadAllText(Cfg);
-        Assert.Contains("PasswordKey = O\n", text);
-        Assert.Contains("PasswordModifier = LeftControl\n", text);
-        Assert.Contains("GridSize = Cycle\n", text);
+        Says("PasswordKey = O");
+        Says("PasswordModifier = LeftControl");
+        Says("GridSize = Cycle");
 
         Load("PasswordKey = F8\nPasswordModifier = None");
-        Assert.Contains("PasswordKey = O\n", File.ReadAllText(Cfg));
-        Assert.Contains("PasswordModifier = LeftControl\n", File.ReadAllText(Cfg));
+        Says("PasswordKey = O");
+        Says("PasswordModifier = LeftControl");
 
         Load("PasswordKey = F8\nPasswordModifier = LeftAlt");
-        Assert.Contains("PasswordKey = F8\n", File.ReadAllText(Cfg));
+        Says("PasswordKey = F8");
     }
 }
 

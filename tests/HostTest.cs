@@ -14,8 +14,7 @@ public abstract class HostTest : IDisposable
 {
     protected static readonly string Cfg = Path.Combine(AppContext.BaseDirectory, "BepInEx", "config", "alnotra.sod.blackmarketpasswords.cfg");
 
-    /// <summary>Loads the plugin over a cfg holding these lines of its General section, or over
-    /// no cfg at all.</summary>
+    /// <summary>Loads the plugin over a cfg of these General lines, or none, in a new city.</summary>
     protected static void Load(string settings = null)
     {
         Unload();
@@ -29,6 +28,8 @@ public abstract class HostTest : IDisposable
             CityData.Instance.companyDirectory.Add(new Company { name = name, password = password, preset = new CompanyPreset { name = kind, isIllegal = kind != "Grocer" },
                 address = new NewAddress { evidenceEntry = new Evidence { evID = name } } });
     }
+
+    protected static void Ctrl(KeyCode key) => Engine.Step(0.1f, KeyCode.LeftControl, key);
 
     /// <summary>A note with this text, open in a window, focused or not.</summary>
     protected static EvidenceStickyNote Note(string text, bool focused)

@@ -22,7 +22,7 @@ public class PasswordKeyTests : HostTest
     {
         Load();
         var unfocused = Note("Flat 3", false);
-        Engine.Step(0.1f, KeyCode.LeftControl, KeyCode.O);
+        Ctrl(KeyCode.O);
         var focused = Note("Flat 4", true);
         Engine.Step(0.1f, KeyCode.O);
         Assert.Equal(("Flat 3", "Flat 4"), (unfocused.notes["note"], focused.notes["note"]));
@@ -33,7 +33,7 @@ public class PasswordKeyTests : HostTest
     {
         Load("PinAllIllicit = true");
         var note = Note("", true);
-        Engine.Step(0.1f, KeyCode.LeftControl, KeyCode.O);
+        Ctrl(KeyCode.O);
         Assert.Equal(Lines + "\nLoan shark, Sal\nGamblingDen, Dice, 55", note.notes["note"]);
     }
 
@@ -47,7 +47,7 @@ public class PasswordKeyTests : HostTest
         Load();
         Plugin.Separator.Value = separator;
         var note = Note("", true);
-        Engine.Step(0.1f, KeyCode.LeftControl, KeyCode.O);
+        Ctrl(KeyCode.O);
         Assert.EndsWith("\n" + line, note.notes["note"]);
     }
 }

@@ -16,8 +16,8 @@ public class PinKeyTests : HostTest
     {
         Load(settings + "\nIllicitColour = Red");
         CasePanelController.Instance.activeCases.Add(new Case());
-        Engine.Step(0.1f, KeyCode.LeftControl, KeyCode.I);
-        Engine.Step(0.1f, KeyCode.LeftControl, KeyCode.I);
+        Ctrl(KeyCode.I);
+        Ctrl(KeyCode.I);
         foreach (var board in CasePanelController.Instance.activeCases)
         {
             Assert.Equal(ids, Ids(board));
@@ -31,9 +31,9 @@ public class PinKeyTests : HostTest
         Load("MaxControlRoomPins = 1");
         foreach (var room in new[] { "C", "A", "B" })
             CityData.Instance.controlRooms.Add(new NewAddress { name = room, evidenceEntry = new Evidence { evID = room } });
-        Engine.Step(0.1f, KeyCode.LeftControl, KeyCode.M);
+        Ctrl(KeyCode.M);
         Assert.Equal("A", Ids(Board));
-        Engine.Step(0.1f, KeyCode.LeftControl, KeyCode.M);
+        Ctrl(KeyCode.M);
         Assert.Equal("A B", Ids(Board));
         Assert.All(Board.caseElements, e => Assert.Equal(InterfaceControls.EvidenceColours.Green, e.color));
     }
@@ -45,7 +45,7 @@ public class PinKeyTests : HostTest
     {
         Load("PinWhileNoteFocused = " + allowed);
         Note("Flat 3", true);
-        Engine.Step(0.1f, KeyCode.LeftControl, KeyCode.I);
+        Ctrl(KeyCode.I);
         Assert.Equal(ids, Ids(Board));
     }
 
@@ -54,12 +54,12 @@ public class PinKeyTests : HostTest
     {
         // Cycle starts Tight: 4 columns, 250 apart; GridSpacingY overrides the rows alone.
         Load("PinAllIllicit = true\nGridSpacingY = 500");
-        Engine.Step(0.1f, KeyCode.LeftControl, KeyCode.I);
+        Ctrl(KeyCode.I);
         Assert.Equal("(0, 0) (250, 0) (500, 0) (750, 0) (0, -500) (250, -500)", string.Join(" ", Board.caseElements.Select(e => e.v)));
 
         // Taken off and pinned again: Normal, 6 columns, 350 apart.
         Board.caseElements.Clear();
-        Engine.Step(0.1f, KeyCode.LeftControl, KeyCode.I);
+        Ctrl(KeyCode.I);
         Assert.Equal("(0, 0) (350, 0) (700, 0) (1050, 0) (1400, 0) (1750, 0)", string.Join(" ", Board.caseElements.Select(e => e.v)));
     }
 }
