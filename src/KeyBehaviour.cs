@@ -56,12 +56,13 @@ namespace SoDBlackMarketPasswords
         private void Pin(IEnumerable<NewAddress> addresses, InterfaceControls.EvidenceColours colour, int max)
         {
             var panel = CasePanelController.Instance;
+            var cardsToPin = addresses.Select(a => a.evidenceEntry).ToList();
             var pinned = new List<List<Case.CaseElement>>();
             var again = false;
             foreach (var board in panel.activeCases)
             {
                 var cards = new List<Case.CaseElement>();
-                foreach (var ev in addresses.Select(a => a.evidenceEntry))
+                foreach (var ev in cardsToPin)
                 {
                     if (max > 0 && cards.Count >= max) break;
                     if (ev == null || board.caseElements.Exists(e => e.id == ev.evID)) continue;
