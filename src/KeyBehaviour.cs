@@ -76,7 +76,7 @@ namespace SoDBlackMarketPasswords
                 pinned.Add(cards);
             }
             // Cards pinned again were taken off first, which moves Cycle to the next size.
-            if (again && Plugin.GridSize.Value == GridSizePreset.Cycle) cycle = (GridSizePreset)(((int)cycle + 1) % 3);
+            if (again && Plugin.GridSize.Value == GridSizePreset.Cycle) cycle = (GridSizePreset)(((int)cycle + 1) % Sizes.Length);
             if (Plugin.TidyLayout.Value) pinned.ForEach(Layout);
         }
 
